@@ -11,7 +11,6 @@ public sealed class ActionTests : IDisposable
 {
     private static readonly Color StartColor = new Color(1f, 0f, 0f);
     private readonly List<GameObject> created = new List<GameObject>();
-    private readonly GameObject owner;
     private readonly Fsm fsm;
     private readonly dfControl control;
     private readonly dfTweenColor tween;
@@ -19,7 +18,7 @@ public sealed class ActionTests : IDisposable
 
     public ActionTests()
     {
-        owner = NewGameObject();
+        GameObject owner = NewGameObject();
         fsm = owner.AddComponent<PlayMakerFSM>().Fsm;
         control = owner.AddComponent<dfControl>();
         tween = owner.AddComponent<dfTweenColor>();
@@ -116,24 +115,24 @@ public sealed class ActionTests : IDisposable
     [InlineData(typeof(DFGUITweenColorCallReset), false, false, true)]
     public void Tween_call_reaches_the_tween_once_or_every_frame(Type type, bool playingBefore, bool playingAfter, bool atStartAfter)
     {
+        void HalfWay()
+        {
+            tween.Start();
+            tween.Tick(0.5f);
+            if (!playingBefore)
+            {
+                tween.Stop();
+            }
+        }
+
+        void AssertCalled()
+        {
+            Assert.Equal(playingAfter, tween.IsPlaying);
+            Assert.Equal(atStartAfter, tween.Value.Equals(StartColor));
+        }
+
         foreach (bool everyFrame in new[] { false, true })
         {
-            void HalfWay()
-            {
-                tween.Start();
-                tween.Tick(0.5f);
-                if (!playingBefore)
-                {
-                    tween.Stop();
-                }
-            }
-
-            void AssertCalled()
-            {
-                Assert.Equal(playingAfter, tween.IsPlaying);
-                Assert.Equal(atStartAfter, tween.Value.Equals(StartColor));
-            }
-
             dynamic action = NewAction(type);
             action.everyFrame = everyFrame;
             HalfWay();
