@@ -14,7 +14,8 @@ tween.StartValue = new Color(1f, 0f, 0f);
 tween.EndValue = new Color(0f, 0f, 1f);
 tween.Length = 0.5f;
 
-// A state entered: the Fsm set, Reset, then the fields, then OnEnter.
+// A state entered: the Fsm set, Reset, then the fields (a variable bound to a slot is an FsmObject
+// that other states read too), then OnEnter.
 dynamic Enter(FsmStateAction action, Action<dynamic> setFields)
 {
     action.Fsm = fsm;
@@ -36,14 +37,24 @@ var drags = new (FsmStateAction, string, Action<dfDragEventArgs>)[]
 };
 foreach ((FsmStateAction drag, string eventName, Action<dfDragEventArgs> raise) in drags)
 {
-    dynamic action = Enter(drag, fields => fields.sendEvent = new FsmEvent(eventName));
+    var controlVariable = new FsmObject();
+    dynamic action = Enter(drag, fields =>
+    {
+        fields.sendEvent = new FsmEvent(eventName);
+        fields._control = controlVariable;
+    });
     raise(new dfDragEventArgs("card"));
-    bool storedControl = action._control.Value == control;
+    bool storedControl = controlVariable.Value == control;
     Console.WriteLine($"{drag.GetType().Name}: FSM received [{Received()}]; stored the control: {storedControl}, dragged: {action._dragEvent.Data}");
     action.OnExit();
 }
 
-dynamic completed = Enter(new DFGUITweenColorTweenCompletedEvent(), fields => fields.sendEvent = new FsmEvent("TWEEN DONE"));
+var senderVariable = new FsmObject();
+dynamic completed = Enter(new DFGUITweenColorTweenCompletedEvent(), fields =>
+{
+    fields.sendEvent = new FsmEvent("TWEEN DONE");
+    fields._sender = senderVariable;
+});
 dynamic Call(FsmStateAction call, bool everyFrame)
 {
     dynamic action = Enter(call, fields => fields.everyFrame = everyFrame);
@@ -69,6 +80,6 @@ do
 }
 while (tween.IsPlaying);
 resume.OnExit();
-Console.WriteLine($"{completed.GetType().Name}: FSM received [{Received()}]; stored the sender: {completed._sender.Value == tween}");
+Console.WriteLine($"{completed.GetType().Name}: FSM received [{Received()}]; stored the sender: {senderVariable.Value == tween}");
 completed.OnExit();
 Call(new DFGUITweenColorCallReset(), false).OnExit();

@@ -62,7 +62,7 @@ public sealed class DFGUIControlDragEnterEvent : FsmStateAction
     private void OnEventRaised(dfControl control, dfDragEventArgs dragEvent)
     {
         // Stored before the event is sent, so states reacting to the event can read them.
-        this._control = control;
+        this._control.Value = control;
         this._dragEvent = dragEvent;
         
         if (this.broadcastEvent)

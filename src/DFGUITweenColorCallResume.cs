@@ -8,7 +8,7 @@ public sealed class DFGUITweenColorCallResume : FsmStateAction {
     /// </summary>
     private dfTweenColor cachedTarget;
 
-    [CheckForComponent(typeof(dfControl))]
+    [CheckForComponent(typeof(dfTweenColor))]
     [Tooltip("The GameObject containing the dfTweenColor component")]
     [RequiredField]
     public FsmOwnerDefault target;

@@ -9,7 +9,7 @@ public sealed class DFGUITweenColorCallStart : FsmStateAction {
     private dfTweenColor cachedTarget;
 
     [Tooltip("The GameObject containing the dfTweenColor component")]
-    [CheckForComponent(typeof(dfControl))]
+    [CheckForComponent(typeof(dfTweenColor))]
     [RequiredField]
     public FsmOwnerDefault target;
 

@@ -8,7 +8,7 @@ public sealed class DFGUITweenColorCallStop : FsmStateAction {
     /// </summary>
     private dfTweenColor cachedTarget;
 
-    [CheckForComponent(typeof(dfControl))]
+    [CheckForComponent(typeof(dfTweenColor))]
     [RequiredField]
     [Tooltip("The GameObject containing the dfTweenColor component")]
     public FsmOwnerDefault target;

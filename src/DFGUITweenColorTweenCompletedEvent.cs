@@ -58,7 +58,7 @@ public sealed class DFGUITweenColorTweenCompletedEvent : FsmStateAction {
     private void OnEventRaised(dfTweenPlayableBase sender) {
         // The sender is stored before the event is sent, so handlers reached by the event can
         // already read it.
-        this._sender = sender;
+        this._sender.Value = sender;
         if (this.broadcastEvent) {
             // Broadcast goes to all machines; otherwise only this machine receives the event.
             PlayMakerFSM.BroadcastEvent(this.sendEvent);

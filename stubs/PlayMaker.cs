@@ -76,14 +76,10 @@ namespace HutongGames.PlayMaker
         public GameObject GameObject { get; set; }
     }
 
+    /// <summary>An FSM variable; an action's field bound to it holds this same instance.</summary>
     public class FsmObject
     {
         public UnityEngine.Object Value { get; set; }
-
-        public static implicit operator FsmObject(UnityEngine.Object value)
-        {
-            return new FsmObject { Value = value };
-        }
     }
 
     public enum UIHint

@@ -67,12 +67,14 @@ public sealed class ActionTests : IDisposable
     {
         dynamic action = NewAction(type);
         action.sendEvent = sendEvent;
+        var variable = new FsmObject();
+        action._control = variable;
         action.OnEnter();
         var args = new dfDragEventArgs("item");
         Raise(raise, control, args);
 
         Assert.Equal(new[] { sendEvent }, fsm.ReceivedEvents);
-        Assert.Same(control, action._control.Value);
+        Assert.Same(control, variable.Value);
         Assert.Same(args, action._dragEvent);
         Assert.False(action.Finished);
 
@@ -93,6 +95,7 @@ public sealed class ActionTests : IDisposable
         action.targetComponent = slot;
         action.broadcastEvent = true;
         action.finishWhenEventFired = true;
+        action._control = new FsmObject();
         action.OnEnter();
 
         Raise(raise, control, new dfDragEventArgs("item"));
@@ -154,6 +157,8 @@ public sealed class ActionTests : IDisposable
     {
         var action = (DFGUITweenColorTweenCompletedEvent)NewAction(typeof(DFGUITweenColorTweenCompletedEvent));
         action.sendEvent = sendEvent;
+        var variable = new FsmObject();
+        action._sender = variable;
         action.OnEnter();
         tween.Start();
         tween.Tick(0.6f);
@@ -161,7 +166,7 @@ public sealed class ActionTests : IDisposable
         tween.Tick(0.6f);
 
         Assert.Equal(new[] { sendEvent }, fsm.ReceivedEvents);
-        Assert.Same(tween, action._sender.Value);
+        Assert.Same(tween, variable.Value);
         Assert.False(action.Finished);
 
         action.OnExit();
@@ -181,6 +186,7 @@ public sealed class ActionTests : IDisposable
         action.targetComponent = slot;
         action.broadcastEvent = true;
         action.finishWhenEventFired = true;
+        action._sender = new FsmObject();
         action.OnEnter();
 
         tween.Start();
